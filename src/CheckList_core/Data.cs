@@ -38,7 +38,7 @@ namespace CheckList_core
         /// the directory of the executing assembly
         /// </summary>
         private static string homepath = Path.GetDirectoryName(
-            Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName) + "\\";
+            Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName) + Path.DirectorySeparatorChar;
         /// <summary>
         /// the default data file name
         /// </summary>
@@ -732,17 +732,19 @@ namespace CheckList_core
                 foreach (List l in newlists)
                     AddList(l);
 
+                // The subcategories are walked in a copy of the collection taken before the copy
+                // is added, as the collection grows and is re-sorted while copies are added, so
+                // each subcategory is copied once.
+                List<Category> cats = new List<Category>(mycats);
                 // The copy is added before its subcategories are walked, so the recursive calls
                 // find it as an existing target.
                 AddCategory(to);
 
-                // This walks the live collection, which grows and is re-sorted as copies are
-                // added.
-                for (int i = 0; i < mycats.Count; i++)
+                for (int i = 0; i < cats.Count; i++)
                 {
-                    if (mycats[i].ParentKey == fromcatkey)
+                    if (cats[i].ParentKey == fromcatkey)
                     {
-                        CopyCategoryTo(mycats[i].Key, to.Key);
+                        CopyCategoryTo(cats[i].Key, to.Key);
                     }
                 }
 
@@ -1041,8 +1043,8 @@ namespace CheckList_core
                     List tolist2 = GetListByKey(tolist);
                     for (int i = 0; i < fromlist.Count; i++)
                     {
-                        // The same item objects are added to the target list, not clones.
-                        tolist2.Add(fromlist.Get(i));
+                        // Clones are added, so the source list keeps its own items.
+                        tolist2.Add(fromlist.Get(i).Clone());
                     }
                     return true;
                 }

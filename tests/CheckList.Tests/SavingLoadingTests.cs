@@ -8,10 +8,17 @@ namespace CheckList.Tests
     public class SavingLoadingTests : DataTest, IDisposable
     {
         private readonly string file = Path.Combine(Path.GetTempPath(), "checklist-" + Guid.NewGuid() + ".xml");
+        private readonly string dbfile = Path.Combine(Path.GetDirectoryName(typeof(Data).Assembly.Location), "CheckListData.xml");
+
+        public SavingLoadingTests()
+        {
+            File.Delete(dbfile);
+        }
 
         public void Dispose()
         {
             File.Delete(file);
+            File.Delete(dbfile);
         }
 
         [Fact]
@@ -47,6 +54,22 @@ namespace CheckList.Tests
             Assert.Empty(Data.Categories);
             Assert.Empty(Data.Lists);
             Assert.Equal(6, Events);
+        }
+
+        [Fact]
+        public void SaveAllDataAndLoadAllDataUseTheFileBesideTheAssembly()
+        {
+            Data.AddCategory("Home", -1);
+            Data.AddList(new List("Chores", "weekly", Data.Categories[0].Key));
+            string[] saved = Snapshot();
+
+            Data.SaveAllData(true);
+            Assert.True(WaitSaved(20));
+            Assert.True(File.Exists(dbfile));
+            Data.LoadAllData();
+            Assert.True(WaitLoaded());
+
+            Assert.Equal(saved, Snapshot());
         }
     }
 }
