@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using CheckList_core;
 using Xunit;
 
@@ -70,6 +71,92 @@ namespace CheckList.Tests
             Assert.True(WaitLoaded());
 
             Assert.Equal(saved, Snapshot());
+        }
+
+        [Fact]
+        public void LoadFromFileWithImportOnlyAddsBesideTheExistingEntries()
+        {
+            Data.AddCategory("Saved", -1);
+            Data.AddList(new List("Saved list", ""));
+            Data.SaveToFile(file);
+            string[] saved = Snapshot();
+            Data.Lists.Clear();
+            Data.Categories.Clear();
+            Data.AddCategory("Here", -1);
+            string[] here = Snapshot();
+
+            Data.LoadFromFile(file, true);
+
+            Assert.Equal(saved.Concat(here).OrderBy(s => s, StringComparer.Ordinal), Snapshot());
+        }
+
+        [Fact]
+        public void SaveAllDataWithoutForceWritesOnlyWhenSomethingChanged()
+        {
+            Data.SaveAllData(true);
+            Assert.True(WaitSaved(20));
+            File.Delete(dbfile);
+
+            Data.SaveAllData(false);
+            Assert.False(WaitSaved(1));
+            Assert.False(File.Exists(dbfile));
+
+            Data.AddCategory("Home", -1);
+            Data.SaveAllData(false);
+            Assert.True(WaitSaved(20));
+            Assert.True(File.Exists(dbfile));
+        }
+
+        [Fact]
+        public void AutosaveWritesTheDefaultFileWhileOn()
+        {
+            Data.AddCategory("Home", -1);
+            Data.StartAutosave(false);
+            Assert.True(Data.IsAutoSaveEnabled);
+            try
+            {
+                Assert.True(WaitSaved(20));
+                Assert.True(File.Exists(dbfile));
+            }
+            finally
+            {
+                Data.StopAutosave();
+            }
+            Assert.False(Data.IsAutoSaveEnabled);
+        }
+
+        [Fact]
+        public void LoadFromOldDBFileReadsCategoriesListsAndItemsBehindTheHeader()
+        {
+            File.WriteAllLines(file, new[] {
+                "'DorsaVia CheckList','1'",
+                "'LISTCATEGORY','Shop<comma>ping'",
+                "'LIST','Weekly','Shop<comma>ping','it<highcomma>s due'",
+                "'LIST','Loose','',''",
+                "'LISTITEM','Weekly','Shop<comma>ping','Milk<r><n>2l','cold','1'",
+                "'LISTITEM','Loose','','Note','','0'",
+                "'UNKNOWN','line'" });
+
+            Data.LoadFromOldDBFile(file, false);
+
+            Category shopping = Assert.Single(Data.Categories);
+            Assert.Equal("Shop,ping", shopping.Name);
+            List weekly = Data.Lists.Find(l => l.Name == "Weekly");
+            Assert.Equal(shopping.Key, weekly.CategoryKey);
+            Assert.Equal("it's due", weekly.Notes);
+            Assert.Equal(1, weekly.Count);
+            ListItem milk = weekly.Get(0);
+            Assert.Equal("Milk\r\n2l", milk.Name);
+            Assert.Equal("cold", milk.Notes);
+            Assert.True(milk.IsChecked);
+            List loose = Data.Lists.Find(l => l.Name == "Loose");
+            Assert.Equal(-1, loose.CategoryKey);
+            Assert.Equal(new[] { "Note" }, loose.GetUncheckedNames());
+
+            // a file whose first line lacks the header adds nothing
+            File.WriteAllLines(file, new[] { "'LISTCATEGORY','Home'", "'LISTCATEGORY','Work'" });
+            Data.LoadFromOldDBFile(file, true);
+            Assert.Single(Data.Categories);
         }
     }
 }
