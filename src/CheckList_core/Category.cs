@@ -14,6 +14,8 @@ namespace CheckList_core
 		private string name = "";
 		private int key = -1;
 		private int parentKey = -1;
+		// counts the keys made here, so two keys made in the same tick still differ
+		private static int keysMade = 0;
 
 		
 		// Accessors
@@ -66,9 +68,9 @@ namespace CheckList_core
 			// trim all leading and trailing spaces
 			Name        = name.Trim();
 		
-			// Operands concatenate as strings, e.g. parent -1, name "Tools", tick 12345 give
-			// "-1Tools12345" before hashing.
-			key         = (ParentKey + Name + System.Environment.TickCount).GetHashCode();
+			// Operands concatenate as strings, e.g. parent -1, name "Tools", tick 12345 and 3 keys
+			// made before give "-1Tools12345#3" before hashing.
+			key         = (ParentKey + Name + System.Environment.TickCount + "#" + keysMade++).GetHashCode();
 			hasChanges  = true;
 		}
 		public Category(string name, int parentkey)
@@ -86,7 +88,7 @@ namespace CheckList_core
 				ParentKey = parentkey;
 			}
 			
-			key = (ParentKey + Name + System.Environment.TickCount).GetHashCode();
+			key = (ParentKey + Name + System.Environment.TickCount + "#" + keysMade++).GetHashCode();
 			// Set after the property setters so a new category always starts as changed.
 			hasChanges = true;
 		}

@@ -73,13 +73,14 @@ namespace CheckList_core
 
                 bool found = false;
                 // The whole collection is scanned without stopping at the first hit, so every
-                // HasChanges getter is read each time.
-                foreach (List l in mylists)
+                // HasChanges getter is read each time. Copies are scanned, so the autosave thread
+                // is not broken by lists or categories added or removed meanwhile.
+                foreach (List l in mylists.ToArray())
                 {
                     if (l.HasChanges)
                         found = true;
                 }
-                foreach (Category c in mycats)
+                foreach (Category c in mycats.ToArray())
                 {
                     if (c.HasChanges)
                         found = true;
@@ -148,7 +149,8 @@ namespace CheckList_core
         private static void AutoSaveRunner()
         {
             int counter = 0;
-            while (autoSaveEnabled)
+            // A runner that a later start has replaced ends as well, so only one runs.
+            while (autoSaveEnabled && autoSaveThread == Thread.CurrentThread)
             {
                 // The counter goes 0 to 5 with a one second sleep per step, so the first save
                 // comes after about 5 seconds. After each save the counter restarts at 0, so later
@@ -215,6 +217,9 @@ namespace CheckList_core
             bool autosave = IsAutoSaveEnabled;
             //stop autosave
             StopAutosave();
+            //let a background save finish before its file is swapped
+            if (savingThread != null && savingThread != Thread.CurrentThread)
+                savingThread.Join();
             //save file to save data
             saveToFile = filename;
             //save data
@@ -244,11 +249,11 @@ namespace CheckList_core
                 //CheckListDataSet erstellen
                 CheckListDataSet cds = new CheckListDataSet();
                 //kategorien einfügen
-                foreach (Category c in mycats)
+                foreach (Category c in mycats.ToArray())
                     cds.DT_categories.AddDT_categoriesRow(c.Key, c.ParentKey,
                         c.Name);
                 //listen einfügen
-                foreach (List l in mylists)
+                foreach (List l in mylists.ToArray())
                 {
                     // When a list's category key is not in the category table, FindBykey returns
                     // null and the list is written without a parent row.
@@ -267,12 +272,14 @@ namespace CheckList_core
                 }
 
                 // Any failure while building or writing is swallowed, so the caller gets no error
-                // and SavingFinished is still raised.
+                // and SavingFinished is still raised, but the change flag is raised again, so the
+                // next save writes the data.
                 cds.WriteXml(saveToFile);
                 cds.Dispose();
             }
             catch (Exception)
             {
+                hasChanges = true;
             }
 
             if (SavingFinished != null)
@@ -296,6 +303,9 @@ namespace CheckList_core
                     // As a foreground thread, the save keeps the process alive until the file is
                     // written.
                     savingThread.IsBackground = false;
+                    // The flag is raised before the thread starts, so a second call right after
+                    // this one is refused.
+                    isSaving = true;
                     savingThread.Start();
                 }
         }
@@ -347,10 +357,11 @@ namespace CheckList_core
         public static void LoadFromFile(string filename, bool importonly)
         {
             //if we are not importing only we want to clear the data
-            if (!importonly)
+            if (!importonly && !isLoading && !isSaving)
             {
                 // A full load replaces the data. An import keeps the existing entries and appends
-                // the loaded ones.
+                // the loaded ones. While a save or load runs nothing is cleared, as nothing is
+                // loaded then.
                 mylists.Clear();
                 mycats.Clear();
             }
@@ -383,7 +394,7 @@ namespace CheckList_core
                     {
                         CheckListDataSet cds = new CheckListDataSet();
                         // Any read or parse error is swallowed. Entries added before the error
-                        // stay in memory.
+                        // stay in memory, and the file is kept as a copy.
                         cds.ReadXml(loadFromFile);
 
                         // Categories and lists are added directly to the collections, without the
@@ -413,6 +424,15 @@ namespace CheckList_core
                     }
                     catch (Exception)
                     {
+                        // A file that can't be read in full is kept as a copy with ".bak" added,
+                        // so a later save over it loses nothing.
+                        try
+                        {
+                            File.Copy(loadFromFile, loadFromFile + ".bak", true);
+                        }
+                        catch (Exception)
+                        {
+                        }
                     }
                 }
 
@@ -457,9 +477,9 @@ namespace CheckList_core
             }
             try
             {
-                // An exception thrown after this point leaves the reader unclosed and is
-                // swallowed.
-                StreamReader s = new StreamReader(filename);
+                // An exception thrown after this point is swallowed. The using declaration
+                // closes the reader also then.
+                using StreamReader s = new StreamReader(filename);
                 string temp, delim = ",";
                 string[] tempa = null;
                 temp = s.ReadLine();
@@ -490,11 +510,17 @@ namespace CheckList_core
                             String listname = PrepareFromLoad(tempa[1].Trim(new char[] { '\'' }));
                             String listcat = PrepareFromLoad(tempa[2].Trim(new char[] { '\'' }));
                             String notes = PrepareFromLoad(tempa[3].Trim(new char[] { '\'' }));
+                            // An empty category name puts the list at the root (-1), also when no
+                            // category exists yet.
+                            if (listcat.Length == 0)
+                            {
+                                AddList(new List(listname, notes, -1));
+                                break;
+                            }
                             foreach (Category c in mycats)
                             {
                                 // A list is placed only under a top-level category with the same
-                                // name. An empty category name puts it at the root (-1). Only the
-                                // first match is used.
+                                // name. Only the first match is used.
                                 if (listcat.Length == 0 || (c.Name.Equals(listcat) && c.ParentKey == -1))
                                 {
                                     if (listcat.Length == 0)
@@ -709,10 +735,13 @@ namespace CheckList_core
         /// </summary>
         /// <param name="fromcatkey">the category to copy</param>
         /// <param name="tocatkey">the parent category of the new category</param>
-        /// <returns>returns false if any of the categories does not exist</returns>
+        /// <returns>returns false if any of the categories does not exist or if the
+        /// target lies below the category</returns>
         public static bool CopyCategoryTo(int fromcatkey, int tocatkey)
         {
-            if (ExistsCategory(fromcatkey) && ExistsCategory(tocatkey))
+            // A copy below the category itself is refused, as its copies would be walked and
+            // copied again without end.
+            if (ExistsCategory(fromcatkey) && ExistsCategory(tocatkey) && !IsBelow(tocatkey, fromcatkey))
             {
                 // The clone is placed under the target, and its lists are cloned into it by the
                 // clone's key.
@@ -762,9 +791,9 @@ namespace CheckList_core
         /// <returns>returns false in case of errors</returns>
         public static bool MoveCategoryTo(int catkey, int tocatkey)
         {
-            // Moving a category onto itself is refused. The target parent is not checked for
-            // existence here.
-            if (catkey != tocatkey && ExistsCategory(catkey))
+            // Moving a category onto itself or below itself is refused. The target parent is not
+            // checked for existence here.
+            if (catkey != tocatkey && ExistsCategory(catkey) && !IsBelow(tocatkey, catkey))
             {
                 Category tocat = GetCategoryByKey(catkey);
                 int oldkey = tocat.Key;
@@ -790,6 +819,25 @@ namespace CheckList_core
                 }
 
                 return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// tells whether a category lies somewhere below another one
+        /// </summary>
+        /// <param name="catkey">the category key</param>
+        /// <param name="abovekey">the key of the category that may be above it</param>
+        /// <returns>true or false</returns>
+        private static bool IsBelow(int catkey, int abovekey)
+        {
+            // The parents are walked up to the root. A parent that is not found ends the walk.
+            Category c = GetCategoryByKey(catkey);
+            while (c != null && c.ParentKey != -1)
+            {
+                if (c.ParentKey == abovekey)
+                    return true;
+                c = GetCategoryByKey(c.ParentKey);
             }
             return false;
         }

@@ -11,16 +11,20 @@ namespace CheckList_core {
         private string notes = "";
         private int categoryKey = -1;
         private int key = -1;
+        // counts the keys made here, so two keys made in the same tick still differ
+        private static int keysMade = 0;
 
         public bool HasChanges { get {
             // Reading this property clears the list's own flag, so a second read returns false
             // unless items still report changes. Item flags are only read here, not cleared.
+            // A copy of the items is read, so items added or removed meanwhile on another thread
+            // don't break the autosave thread.
             if (hasChanges) {   //check and return ones true on first hit. Then set hasChanges to false
                 hasChanges = false;
                 return true;
             } else { //otherwise we need to look deeper
                 bool anyHasChanges = false;
-                foreach (var item in items) {
+                foreach (var item in items.ToArray()) {
                     if (item.HasChanges) anyHasChanges = true;
                 }
                 return anyHasChanges;
@@ -67,10 +71,10 @@ namespace CheckList_core {
             // This runs before the key is assigned, while the list has no items yet.
             CategoryKey = -1;
 
-            // The key is the hash of the concatenated text, e.g. -1 + "Groceries" + 52000 gives
-            // "-1Groceries52000". Two lists built in the same tick with the same name and category
-            // get the same key.
-            key = (CategoryKey + Name + System.Environment.TickCount).GetHashCode();//define key for this List
+            // The key is the hash of the concatenated text, e.g. -1 + "Groceries" + 52000 and 3 keys
+            // made before give "-1Groceries52000#3". The count tells apart two lists built in the
+            // same tick with the same name and category.
+            key = (CategoryKey + Name + System.Environment.TickCount + "#" + keysMade++).GetHashCode();//define key for this List
             // A new list always starts as unsaved, whatever the property setters above decided.
             hasChanges = true;
         }
@@ -85,7 +89,7 @@ namespace CheckList_core {
             Notes = notes;
             CategoryKey = categorykey;
 
-            key = (CategoryKey + Name + System.Environment.TickCount).GetHashCode();//define key for this List
+            key = (CategoryKey + Name + System.Environment.TickCount + "#" + keysMade++).GetHashCode();//define key for this List
             hasChanges = true;
         }
         /// <summary>

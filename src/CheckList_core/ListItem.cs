@@ -46,16 +46,18 @@ namespace CheckList_core
         // key is used to allow multiple items with the same name
         public int Key { get { return key; } }
         private int key = -1;
+        // counts the keys made here, so two keys made in the same tick still differ
+        private static int keysMade = 0;
 
 
         /// <summary>
-        /// The key mixes ListKey, Name and the tick count, so two items with the same name made in
-        /// different ticks usually get different keys; the hash is not guaranteed unique.
+        /// The key mixes ListKey, Name, the tick count and the count of keys made, so two items
+        /// with the same name usually get different keys; the hash is not guaranteed unique.
         /// </summary>
-        public ListItem(string name, string notes) { Name = name; Notes = notes; key = (ListKey + Name + Environment.TickCount).GetHashCode(); hasChanges = true; }
-        public ListItem(string name, string notes, int listkey) { Name = name; Notes = notes; ListKey = listkey; key = (ListKey + Name + Environment.TickCount).GetHashCode(); hasChanges = true; }
-        public ListItem(string name, string notes, int listkey, bool ischecked) { Name = name; Notes = notes; ListKey = listkey; isChecked = ischecked; key = (ListKey + Name + Environment.TickCount).GetHashCode(); hasChanges = true; }
-        public ListItem(string name, string notes, bool ischecked) { Name = name; Notes = notes; isChecked = ischecked; key = (ListKey + Name + Environment.TickCount).GetHashCode(); hasChanges = true; }
+        public ListItem(string name, string notes) { Name = name; Notes = notes; key = (ListKey + Name + Environment.TickCount + "#" + keysMade++).GetHashCode(); hasChanges = true; }
+        public ListItem(string name, string notes, int listkey) { Name = name; Notes = notes; ListKey = listkey; key = (ListKey + Name + Environment.TickCount + "#" + keysMade++).GetHashCode(); hasChanges = true; }
+        public ListItem(string name, string notes, int listkey, bool ischecked) { Name = name; Notes = notes; ListKey = listkey; isChecked = ischecked; key = (ListKey + Name + Environment.TickCount + "#" + keysMade++).GetHashCode(); hasChanges = true; }
+        public ListItem(string name, string notes, bool ischecked) { Name = name; Notes = notes; isChecked = ischecked; key = (ListKey + Name + Environment.TickCount + "#" + keysMade++).GetHashCode(); hasChanges = true; }
         // used to import ListItems baed on their keys
         public ListItem(int mykey, string name, string notes) { Name = name; Notes = notes; key = mykey; hasChanges = true; }
         public ListItem(int mykey, string name, string notes, int listkey) { Name = name; Notes = notes; ListKey = listkey; key = mykey; hasChanges = true; }

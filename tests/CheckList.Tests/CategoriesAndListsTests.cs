@@ -28,6 +28,11 @@ namespace CheckList.Tests
                 Data.Categories.Select(c => c.Name).ToArray());
             Assert.Equal(2, Data.Lists.Count);
             Assert.Equal(1, Data.CountListsInclSubcategories(Named("Play").Key));
+
+            // a copy made in the same tick as its original gets a key of its own
+            Data.AddCategory("Fresh", -1);
+            Assert.True(Data.CopyCategoryTo(Named("Fresh").Key, -1));
+            Assert.Equal(2, Data.Categories.Count(c => c.Name == "Fresh"));
         }
 
         [Fact]
@@ -47,6 +52,9 @@ namespace CheckList.Tests
             Data.AddList(new List("Desk", "", office.Key));
 
             Assert.False(Data.MoveCategoryTo(kitchen.Key, kitchen.Key));
+            // nothing is copied or moved below itself
+            Assert.False(Data.CopyCategoryTo(home.Key, kitchen.Key));
+            Assert.False(Data.MoveCategoryTo(home.Key, kitchen.Key));
             Assert.True(Data.MoveCategoryTo(kitchen.Key, office.Key));
             Assert.Equal(office.Key, kitchen.ParentKey);
 

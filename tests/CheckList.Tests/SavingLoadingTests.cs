@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using CheckList_core;
 using Xunit;
 
@@ -55,6 +56,24 @@ namespace CheckList.Tests
             Assert.Empty(Data.Categories);
             Assert.Empty(Data.Lists);
             Assert.Equal(6, Events);
+
+            // a load asked for while a save runs keeps what is there
+            Data.AddCategory("Home", -1);
+            ManualResetEventSlim hold = new ManualResetEventSlim();
+            Data.SavingStarted += hold.Wait;
+            Data.SaveAllData(true);
+            Assert.True(SpinWait.SpinUntil(() => Data.IsSaving, 20000));
+            Data.LoadFromFile(file, false);
+            hold.Set();
+            Data.SavingStarted -= hold.Wait;
+            Assert.True(WaitSaved(20));
+            Assert.Single(Data.Categories);
+
+            // a file that can't be read is kept as a copy, so a later save loses nothing
+            File.WriteAllText(file, "<CheckListDataSet><DT_categories>");
+            Data.LoadFromFile(file, false);
+            Assert.Equal("<CheckListDataSet><DT_categories>", File.ReadAllText(file + ".bak"));
+            File.Delete(file + ".bak");
         }
 
         [Fact]
@@ -105,6 +124,19 @@ namespace CheckList.Tests
             Data.SaveAllData(false);
             Assert.True(WaitSaved(20));
             Assert.True(File.Exists(dbfile));
+
+            // a save that fails keeps the change, so a later save writes it
+            File.Delete(dbfile);
+            Directory.CreateDirectory(dbfile);
+            Data.AddList(new List("Chores", ""));
+            Data.SaveAllData(false);
+            Assert.True(WaitSaved(20));
+            Data.SaveAllData(false);
+            Assert.True(WaitSaved(20));
+            Directory.Delete(dbfile);
+            Data.SaveAllData(false);
+            Assert.True(WaitSaved(20));
+            Assert.Contains("Chores", File.ReadAllText(dbfile));
         }
 
         [Fact]
@@ -157,6 +189,11 @@ namespace CheckList.Tests
             File.WriteAllLines(file, new[] { "'LISTCATEGORY','Home'", "'LISTCATEGORY','Work'" });
             Data.LoadFromOldDBFile(file, true);
             Assert.Single(Data.Categories);
+
+            // a list with no category comes in also when no category exists
+            File.WriteAllLines(file, new[] { "'DorsaVia CheckList','1'", "'LIST','Loose','',''" });
+            Data.LoadFromOldDBFile(file, false);
+            Assert.Equal(-1, Assert.Single(Data.Lists).CategoryKey);
         }
     }
 }
