@@ -521,12 +521,9 @@ namespace CheckList_core
                             {
                                 // A list is placed only under a top-level category with the same
                                 // name. Only the first match is used.
-                                if (listcat.Length == 0 || (c.Name.Equals(listcat) && c.ParentKey == -1))
+                                if (c.Name.Equals(listcat) && c.ParentKey == -1)
                                 {
-                                    if (listcat.Length == 0)
-                                        AddList(new List(listname, notes, -1));
-                                    else
-                                        AddList(new List(listname, notes, c.Key));
+                                    AddList(new List(listname, notes, c.Key));
                                     break;
                                 }
                             }
