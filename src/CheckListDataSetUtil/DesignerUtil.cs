@@ -13,8 +13,6 @@ namespace CheckListDataSetUtil
 
 			if (intAs != null)
 			{
-				// Reading this property clears the flag, so each change is reported once and a
-				// second read returns false.
 				if (intAs.FullName.ToUpper().EndsWith("B77A5C561934E089"))
 				{
 					return true;

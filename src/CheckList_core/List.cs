@@ -16,7 +16,7 @@ namespace CheckList_core {
 
         public bool HasChanges { get {
             // Reading this property clears the list's own flag, so a second read returns false
-            // unless items still report changes. Item flags are only read here, not cleared.
+            // unless items still report changes. Reading an item's flag clears it as well.
             // A copy of the items is read, so items added or removed meanwhile on another thread
             // don't break the autosave thread.
             if (hasChanges) {   //check and return ones true on first hit. Then set hasChanges to false
@@ -50,7 +50,7 @@ namespace CheckList_core {
             if (categoryKey != value) hasChanges = true;
             categoryKey = value;
 
-            //also pass it to all ListItems
+            //also pass this list's key to all ListItems
             foreach (var item in items) {
                 item.ListKey = this.Key;
             }
@@ -219,8 +219,7 @@ namespace CheckList_core {
         /// Remove all items from the list
         /// </summary>
         public void RemoveAll() {
-            // The field is never set to null in the shown code, so the else branch is a guard
-            // only.
+            // The field is never set to null, so the else branch is a guard only.
             if (items != null) items.Clear();
             else items = new List<ListItem>();
             hasChanges = true;
