@@ -792,26 +792,24 @@ namespace CheckList_core
             // checked for existence here.
             if (catkey != tocatkey && ExistsCategory(catkey) && !IsBelow(tocatkey, catkey))
             {
-                Category tocat = GetCategoryByKey(catkey);
-                int oldkey = tocat.Key;
-                tocat.ParentKey = tocatkey;
-                int newkey = tocat.Key;
+                Category cat = GetCategoryByKey(catkey);
+                cat.ParentKey = tocatkey;
 
-                // Subcategories and lists are moved under this category's key, read again after
-                // the parent change.
-                foreach (Category l in mycats)
+                // Subcategories and lists are moved under this category's key, which the parent
+                // change leaves as it is.
+                foreach (Category c in mycats)
                 {
-                    if (l.ParentKey == oldkey)
+                    if (c.ParentKey == catkey)
                     {
-                        MoveCategoryTo(l.Key, newkey);
+                        MoveCategoryTo(c.Key, catkey);
                     }
                 }
 
                 foreach (List l in mylists)
                 {
-                    if (l.CategoryKey == oldkey)
+                    if (l.CategoryKey == catkey)
                     {
-                        MoveListTo(l.Key, newkey);
+                        MoveListTo(l.Key, catkey);
                     }
                 }
 
