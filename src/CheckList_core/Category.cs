@@ -129,8 +129,7 @@ namespace CheckList_core
 		// makes a copy of the category with the same name and parent but a new key
 		public Category Clone()
 		{
-			Category newObj = new Category(Name, ParentKey);
-			return newObj;		
+			return new Category(Name, ParentKey);
 		}
 	}
 }

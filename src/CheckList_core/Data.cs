@@ -658,9 +658,7 @@ namespace CheckList_core
             if (!ExistsCategory(parentid))
                 return false;
 
-            Category cat;
-            cat = new Category(name, parentid);
-            mycats.Add(cat);
+            mycats.Add(new Category(name, parentid));
             // The collection is re-sorted after every add, so it always stays in name order.
             mycats.Sort(new Comparison<Category>(Data.CategoryComparer));
             hasChanges = true;

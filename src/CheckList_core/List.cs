@@ -165,24 +165,21 @@ namespace CheckList_core {
         /// Returns true when succeeded and false meants a duplicate entry
         /// </summary>
         public bool Add(string name) {
-            ListItem itemtoadd = new ListItem(name, "", this.Key);
-            return Add(itemtoadd);
+            return Add(new ListItem(name, "", this.Key));
         }
         /// <summary>
         /// Add an item to this List.
         /// Returns true when succeeded and false meants a duplicate entry
         /// </summary>
         public bool Add(string name, string notes) {
-            ListItem itemtoadd = new ListItem(name, notes, this.Key);
-            return Add(itemtoadd);
+            return Add(new ListItem(name, notes, this.Key));
         }
         /// <summary>
         /// Add an item to this List.
         /// Returns true when succeeded and false meants a duplicate entry
         /// </summary>
         public bool Add(string name, string notes, bool ischecked) {
-            ListItem itemtoadd = new ListItem(name, notes, this.Key, ischecked);
-            return Add(itemtoadd);
+            return Add(new ListItem(name, notes, this.Key, ischecked));
         }
 
         /// <summary>
